@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections;
+
+
+public class PanelAni : MonoBehaviour {
+
+	void Start () {
+       
+	}
+
+   IEnumerator PanelsAni()
+   {
+        int i = 0;
+
+        Invoke("dd", 1f);
+
+        GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(0f, 0f, true);
+        GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(1f, 0.2f, true);
+ 
+        while (true)
+       {
+           
+           
+           if (i == 0)
+           {
+               StartCoroutine(string.Format("Da") , 0);
+               i++;
+           }
+           if (i == 1)
+           {
+               StopCoroutine(string.Format("Da"));
+               StartCoroutine(string.Format("Da"), 1);
+               i++;
+           }
+           yield return new WaitForSeconds(0.08f);
+       }
+   }
+
+   IEnumerator Da(int ii)
+   {
+       float tim = 0f;
+
+       while (true)
+       {
+           tim += 0.03f;
+           if (ii == 0)
+           {
+               transform.GetComponent<RectTransform>().localScale = Vector3.Lerp(new Vector3(0f, 0f, 1), new Vector3(1.2f, 1.2f, 1), tim * 4);
+           }
+           else
+           {
+               transform.GetComponent<RectTransform>().localScale = Vector3.Lerp(new Vector3(1.2f, 1.2f, 1), new Vector3(1f, 1f, 1), tim * 6);
+           }
+           yield return 0;
+       }
+   }
+
+   void dd()
+   {
+       StopCoroutine("PanelsAni");
+   }
+
+}
