@@ -56,6 +56,7 @@ public class GameOver : MonoBehaviour {
 
     public void restart()
     {
+        Time.timeScale = 1;
         Application.LoadLevel(0);
     }
 

@@ -30,6 +30,7 @@ public class HehuaMove : MonoBehaviour {
         {
             OverPAnel.transform.GetChild(0).GetComponent<GameOver>().Gameoverp();
             gameObject.SetActive(false);
+            HehuaJi.GetComponent<ProduceHehua>().AddList(gameObject);
         }
 
 

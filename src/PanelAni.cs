@@ -26,7 +26,7 @@ public class PanelAni : MonoBehaviour {
                StartCoroutine(string.Format("Da") , 0);
                i++;
            }
-           if (i == 1)
+           else if (i == 1)
            {
                StopCoroutine(string.Format("Da"));
                StartCoroutine(string.Format("Da"), 1);

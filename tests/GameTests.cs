@@ -144,6 +144,7 @@ public class GameTests
         Assert.NotNull(Find("Over2"));
         Assert.Null(Find("Fuhuo"));
         Assert.StartsWith("level 0", Do("click Restart"));
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -163,7 +164,7 @@ public class GameTests
     {
         int life = PlayerPrefs.GetInt("life");
         Do("click ShopOpen");
-        Assert.True(Find("ShopList").transform.localScale.x > 1);
+        Assert.True(Find("ShopList").transform.localScale.x < 1);
         Do("wait 1");
         Assert.Equal(new Vector3(1, 1, 1), Find("ShopList").transform.localScale);
         Do("enter Two");
