@@ -29,8 +29,7 @@ public class HehuaMove : MonoBehaviour {
         if(dis <= 5f)
         {
             OverPAnel.transform.GetChild(0).GetComponent<GameOver>().Gameoverp();
-            gameObject.SetActive(false);
-            HehuaJi.GetComponent<ProduceHehua>().AddList(gameObject);
+            FalseACt();
         }
 
 
