@@ -23,13 +23,13 @@ public class PanelAni : MonoBehaviour {
            
            if (i == 0)
            {
-               StartCoroutine(string.Format("Da") , 0);
+               StartCoroutine("Da" , 0);
                i++;
            }
            else if (i == 1)
            {
-               StopCoroutine(string.Format("Da"));
-               StartCoroutine(string.Format("Da"), 1);
+               StopCoroutine("Da");
+               StartCoroutine("Da", 1);
                i++;
            }
            yield return new WaitForSeconds(0.08f);
