@@ -12,7 +12,7 @@ public class PanelAni : MonoBehaviour {
    {
         int i = 0;
 
-        Invoke("dd", 1f);
+        Invoke("StopPanelsAni", 1f);
 
         GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(0f, 0f, true);
         GetComponent<UnityEngine.UI.Image>().CrossFadeAlpha(1f, 0.2f, true);
@@ -36,14 +36,14 @@ public class PanelAni : MonoBehaviour {
        }
    }
 
-   IEnumerator Da(int ii)
+   IEnumerator Da(int phase)
    {
        float tim = 0f;
 
        while (true)
        {
            tim += 0.03f;
-           if (ii == 0)
+           if (phase == 0)
            {
                transform.GetComponent<RectTransform>().localScale = Vector3.Lerp(new Vector3(0f, 0f, 1), new Vector3(1.2f, 1.2f, 1), tim * 4);
            }
@@ -55,7 +55,7 @@ public class PanelAni : MonoBehaviour {
        }
    }
 
-   void dd()
+   void StopPanelsAni()
    {
        StopCoroutine("PanelsAni");
    }
