@@ -9,14 +9,14 @@ public class StartGame : MonoBehaviour, IBeginDragHandler, IEndDragHandler ,IDra
     RectTransform m_DraggingPlane;
     RectTransform Hrec;
     public GameObject Endwei;
-    Vector3 SatrtPosition;
+    Vector3 StartPosition;
     float End;
 
     void Start()
     {
         Hrec = gameObject.GetComponent<RectTransform>();
-        SatrtPosition = Hrec.localPosition;
-        StartCoroutine("Sahn");
+        StartPosition = Hrec.localPosition;
+        StartCoroutine("Blink");
     }
 
     public void OnBeginDrag(PointerEventData eventData)
@@ -58,23 +58,23 @@ public class StartGame : MonoBehaviour, IBeginDragHandler, IEndDragHandler ,IDra
             Application.LoadLevel(1);
             Time.timeScale = 1;
         }
-        else { Hrec.localPosition = SatrtPosition; }
+        else { Hrec.localPosition = StartPosition; }
     }
 
-    public void OnPointerEnter(PointerEventData eventdate)
+    public void OnPointerEnter(PointerEventData eventData)
     {
         Hrec.localScale = new Vector2(1, 1);
     }
 
-    public void OnPointerExit(PointerEventData eventdate)
+    public void OnPointerExit(PointerEventData eventData)
     {
-        if (Hrec.localPosition == SatrtPosition)
+        if (Hrec.localPosition == StartPosition)
         {
             Hrec.localScale = new Vector2(1.2f, 1.2f);
         }
     }
 
-    IEnumerator Sahn()
+    IEnumerator Blink()
     {
         int one = 0;
         while (true)
