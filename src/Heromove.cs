@@ -82,15 +82,15 @@ public class Heromove : MonoBehaviour , IBeginDragHandler, IEndDragHandler{
         }       
 	}
 
-    public void OnBeginDrag(PointerEventData eventdate)
+    public void OnBeginDrag(PointerEventData eventData)
     {
-        beginposition = eventdate.position;
+        beginposition = eventData.position;
 
     }
 
-    public void OnEndDrag(PointerEventData eventdate)
+    public void OnEndDrag(PointerEventData eventData)
     {
-        endposition = eventdate.position;
+        endposition = eventData.position;
         Move();
     }
 
