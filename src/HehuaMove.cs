@@ -8,19 +8,19 @@ public class HehuaMove : MonoBehaviour {
     private GameObject HehuaJi;
     private RectTransform Rec;
     private RectTransform Hero;
-    private GameObject OverPAnel;
+    private GameObject OverPanel;
     private bool isXiaoshi;
 
 	void Start () {
         Rec = transform.GetComponent<RectTransform>();
         HehuaJi = GameObject.FindGameObjectWithTag("Hehua");
         Hero = GameObject.FindGameObjectWithTag("Hero").GetComponent<RectTransform>();
-        OverPAnel = GameObject.FindGameObjectWithTag("Over");
+        OverPanel = GameObject.FindGameObjectWithTag("Over");
 	}
 
     void Update()
     {
-        if (OverPAnel == null)
+        if (OverPanel == null)
         {
             Debug.Log("def");
         }
@@ -28,8 +28,8 @@ public class HehuaMove : MonoBehaviour {
         float dis = Vector3.Distance(Rec.position , Hero.position);
         if(dis <= 5f)
         {
-            OverPAnel.transform.GetChild(0).GetComponent<GameOver>().Gameoverp();
-            FalseACt();
+            OverPanel.transform.GetChild(0).GetComponent<GameOver>().Gameoverp();
+            FalseAct();
         }
 
 
@@ -59,12 +59,12 @@ public class HehuaMove : MonoBehaviour {
             {
                 isXiaoshi = true;
                 GetComponent<Image>().CrossFadeAlpha(0f, 0.3f, true);
-                Invoke("FalseACt", 0.3f);
+                Invoke("FalseAct", 0.3f);
             }
         }
     }
 
-    void FalseACt()
+    void FalseAct()
     {
         gameObject.SetActive(false);
         HehuaJi.GetComponent<ProduceHehua>().AddList(gameObject);
