@@ -10,7 +10,7 @@ public class SpriteAni : MonoBehaviour {
 
     UnityEngine.UI.Image spriteRender;
 
-    int frameCountPersconds = 3;
+    int frameCountPerSecond = 3;
 
 	void Start () {
         spriteRender = GetComponent<UnityEngine.UI.Image>();
@@ -18,7 +18,7 @@ public class SpriteAni : MonoBehaviour {
 	
 	void Update () {
         timer += Time.deltaTime;
-        int fn = (int)(timer / (1.0f / frameCountPersconds));
+        int fn = (int)(timer / (1.0f / frameCountPerSecond));
         int index = fn % 4;
         spriteRender.sprite = changspr[index];
 	}
