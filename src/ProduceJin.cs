@@ -3,11 +3,6 @@ using UnityEngine.UI;
 
 public class ProduceJin : MonoBehaviour {
 
-    public ProduceJin()
-    {
-
-    }
-
     public void ProduceOne()
     {
         Invoke("ProduceOnes", 7);
